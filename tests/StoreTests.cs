@@ -64,7 +64,7 @@ namespace Norvira.Certificates.Tests
         {
             var rootCa = TestCertificates.FromRoot("DigiCert Assured ID Root CA");
             var rootG2 = TestCertificates.FromRoot("DigiCert Assured ID Root G2");
-            using var stored = new StoredCertificates(StoreName.My, StoreLocation.LocalMachine, new X509Certificate2(rootCa.RawData), new X509Certificate2(rootG2.RawData), new X509Certificate2(TestCertificates.A.RawData));
+            using var stored = new StoredCertificates(StoreName.My, StoreLocation.LocalMachine, rootCa, rootG2, new X509Certificate2(TestCertificates.A.RawData));
             ICertificateHelper helper = new CertificateHelper();
 
             Assert.Equal(rootCa.Thumbprint, helper.GetCertificateByTypeAndValue(X509FindType.FindByThumbprint, rootCa.Thumbprint)!.Thumbprint);
