@@ -31,8 +31,8 @@ namespace Norvira.Certificates
         public string? EmailAddress { get; }
 
         /// <summary>
-        /// Throws if a line has no '=' or an attribute key repeats, e.g. two OU entries, since keys
-        /// must be unique.
+        /// Throws if a line has no '='; a repeated attribute key, e.g. two OU entries, keeps its first
+        /// value.
         /// </summary>
         private static IDictionary<string, string> GetSubjectDictionary(X500DistinguishedName subjectName)
         {
@@ -43,9 +43,10 @@ namespace Norvira.Certificates
                     StringSplitOptions.RemoveEmptyEntries)
                 .Select(a => a.Trim())
                 .Select(a => new { SubjectLine = a, SplitIndex = a.IndexOf('=') })
-                .ToDictionary(
+                .GroupBy(
                     a => a.SubjectLine.Remove(a.SplitIndex),
-                    a => a.SubjectLine.Substring(a.SplitIndex + 1));
+                    a => a.SubjectLine.Substring(a.SplitIndex + 1))
+                .ToDictionary(a => a.Key, a => a.First());
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using System;
 using System.Security.Cryptography.X509Certificates;
 using Norvira.Certificates.Test;
 using Xunit;
@@ -26,7 +25,11 @@ namespace Norvira.Certificates.Tests
         {
             Assert.Null(TestCertificates.B.GetNormalizedSubject()!.CountryCode);
             Assert.Null(((X509Certificate2?) null).GetNormalizedSubject());
-            Assert.Throws<ArgumentException>(() => new X500DistinguishedName("OU=A, OU=B, CN=Norvira").Normalize());
+
+            // Mono's Format(true) writes this name from CN down, so OU=B is the first OU line.
+            var repeated = new X500DistinguishedName("DC=com, DC=example, OU=A, OU=B, CN=Norvira").Normalize();
+            Assert.Equal("B", repeated.OrganizationalUnit);
+            Assert.Equal("Norvira", repeated.CommonName);
         }
 
         [Fact]
