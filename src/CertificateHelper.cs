@@ -77,12 +77,12 @@ namespace Norvira.Certificates
             Guard.IsNotNull(request, nameof(request));
 
             var certificateCollection = GetCertificates(request);
-            ThrowForNoCertificatesFound(request, certificateCollection);
+            ThrowForNoOrMultipleCertificatesFound(request, certificateCollection);
 
             return certificateCollection.FirstOrDefault();
         }
 
-        private static void ThrowForNoCertificatesFound(GetCertificateRequest request, List<X509Certificate2> certificateCollection)
+        private static void ThrowForNoOrMultipleCertificatesFound(GetCertificateRequest request, List<X509Certificate2> certificateCollection)
         {
             // The messages are user-facing Danish text and are kept as they stand.
             if (certificateCollection.Count == 0 && request.ThrowIfNoMatch)
