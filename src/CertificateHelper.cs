@@ -65,7 +65,7 @@ namespace Norvira.Certificates
 
             // Latest NotAfter first, so the first element is the certificate that stays valid
             // longest.
-            return result.OrderByDescending(cl => cl.NotAfter).ToList();
+            return result.OrderByDescending(certificate => certificate.NotAfter).ToList();
         }
 
         /// <summary>
